@@ -28,7 +28,8 @@ public class UIPause : MonoBehaviour {
 		// The combo best uses the same scheme, e.g. "High Combo Easy".
 		HiComboText.text = PlayerPrefs.GetInt("High Combo " + DifficultySettings.CurrentLevel.Name).ToString();
 		CurrentComboText.text = GameControls.MaxCombo.ToString();
-		TimerText.text = TotalTimer.instance.TimerToText + "s";
+		// Survival has no game timer, so its pause overlay shows no time.
+		if (TotalTimer.instance != null) TimerText.text = TotalTimer.instance.TimerToText + "s";
 		audioVolume.value = AudioSystem.instance.AudioVolume;
 		musicVolume.value = AudioSystem.instance.MusicVolume;
 	}
