@@ -32,7 +32,7 @@ public static class Program
 			try {
 				Command (words);
 			} catch (Exception e) {
-				Console.WriteLine ("? " + e);
+				Console.WriteLine ("? " + e.Message);
 			}
 		}
 		return 0;
