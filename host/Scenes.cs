@@ -387,7 +387,8 @@ public static class Scenes
 				c.MaxComboParticles = selector.MaxComboParticles;
 			}).gameObject);
 		}
-		sceneObjects.Add (Add<Lives> (Obj ("Lives", board), l => {
+		// The hearts start inactive, so that they are set up for the level the game is played at.
+		sceneObjects.Add (Add<Lives> (Obj ("Lives", board, false), l => {
 			l.Hearts = new List<SurvivalLife> ();
 			for (int i = 0; i < 5; i++)
 				l.Hearts.Add (Add<SurvivalLife> (Obj ("Heart" + i, l.transform)));

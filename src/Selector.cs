@@ -825,9 +825,9 @@ public class Selector : MonoBehaviour
 		} else if (instance.WhichRound == GameConsts.RoundSelectorSequence) {
 			List<GameObject> tilesLeft = Grid.instance.tiles;
 
-			// The bound is the live tile list, so it changes if HandleTouch removes tiles. The
+			// One touch for each tile still to clear, as touched tiles stay in the list. The
 			// extra true argument marks these as sequence touches.
-			for (int tries = 0; tries < tilesLeft.Count; tries++) {
+			for (int tries = instance.Tries; tries > 0; tries--) {
 				int theTilePositionToTouch = Grid.instance.GetTileByColorAndShape (instance.Color, instance.Shape);
 				RaycastHit2D hit = new RaycastHit2D ();
 

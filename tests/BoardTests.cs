@@ -98,6 +98,35 @@ public class BoardTests : GameTest
 		Assert.Equal (0, Combo.instance.CurrentCombo);
 	}
 
+	[Theory]
+	[InlineData (GameConsts.RoundSelectorAll)]
+	[InlineData (GameConsts.RoundSelectorSequence)]
+	[InlineData (GameConsts.RoundSelectorPattern)]
+	public void TheSelectorClearsABonusRoundAlreadyBegun (int round)
+	{
+		StartBoard ("Game Board Time Attack", 1);
+		Grid.instance.initGrid ();
+		Selector.instance.initSelector (true, round);
+		Tap (RightTiles ().First ().gameObject);
+		Combo.instance.fireCombo ("masterCombo", 100);
+		Click ("SelectorBody");
+		Assert.Equal (1, PlayerPrefs.GetInt ("TotalCorrectRounds"));
+		Assert.Equal (0, Combo.instance.CurrentCombo);
+	}
+
+	[Fact]
+	public void TheLevelPickedOnTheBoardSizesTheGridAndTheLives ()
+	{
+		PlayerPrefs.SetInt ("Difficulty", 0);
+		StartBoard ("Game Board Survival", 3);
+		Assert.Equal (36, Grid.instance.tiles.Count);
+		Engine.Frame ();
+		Assert.Equal (3, GameControls.SurvivalLives);
+		Assert.False (Lives.instance.Hearts [3].gameObject.activeSelf);
+		Wait (SelectorTimer.instance.RemainingTime + 0.1f);
+		Assert.Equal (2, GameControls.SurvivalLives);
+	}
+
 	[Fact]
 	public void SurvivalEndsWhenTheLivesAreGone ()
 	{
@@ -105,7 +134,7 @@ public class BoardTests : GameTest
 		Selector.instance.newSelection (false);
 		Tap (RightTiles ().First ().gameObject);
 		Combo.instance.addCombMult ();
-		Wait (DifficultySettings.CurrentLevel.SelectorTimer + 0.2f);
+		Wait (SelectorTimer.instance.RemainingTime + 0.1f);
 		Assert.Equal (4, GameControls.SurvivalLives);
 		Assert.Equal (0, Combo.instance.ConsecutiveCombo);
 		Assert.Equal (0, Lives.instance.Hearts [4].Full.fillAmount);
