@@ -134,7 +134,8 @@ public class UIHelpDialogs : MonoBehaviour {
 						// Every stage except 2 and 3 freezes both timers and the grid;
 						// nextStageCombo resumes them once stage 3 is passed.
 						SelectorTimer.instance.Pause();
-						TotalTimer.instance.Pause();
+						// Survival has no game timer.
+						if (TotalTimer.instance != null) TotalTimer.instance.Pause();
 						Grid.instance.disableGridBox();
 						break;
 				}
@@ -178,7 +179,7 @@ public class UIHelpDialogs : MonoBehaviour {
 			GameMessages.instance.showDialog(1,stage+1 );
 		}else{
 			SelectorTimer.instance.Play();
-			TotalTimer.instance.Play();
+			if (TotalTimer.instance != null) TotalTimer.instance.Play();
 			Grid.instance.enableGrid();
 		}
 	}

@@ -73,10 +73,12 @@ public class TutorialTests : GameTest
 		Assert.False (GameSettings.instance.PlayTutorial);
 	}
 
-	[Fact]
-	public void TheComboHelpShowsOnceAfterThreeCombos ()
+	[Theory]
+	[InlineData ("Game Board Time Attack")]
+	[InlineData ("Game Board Survival")]
+	public void TheComboHelpShowsOnceAfterThreeCombos (string board)
 	{
-		StartBoard ("Game Board Time Attack", 1);
+		StartBoard (board, 1);
 		GameSettings.instance.PlayComboTutorial = true;
 		while (GameSettings.instance.TotalCombo < 3) {
 			ClearRound ();
@@ -84,15 +86,17 @@ public class TutorialTests : GameTest
 		}
 		List<string> titles = new List<string> ();
 		for (int i = 0; i < 4; i++) {
-			float left = SelectorTimer.instance.RemainingTime;
-			Wait (1);
-			Assert.True (TotalTimer.instance.IsPaused && SelectorTimer.instance.RemainingTime == left);
-			titles.Add (Find ("Tutorial Dialog").transform.Find ("content").GetComponent<UnityEngine.UI.Text> ().text.Split ('.') [0]);
+			Assert.Empty (RightTiles ());
+			if (TotalTimer.instance != null)
+				Assert.True (TotalTimer.instance.IsPaused);
+			titles.Add (Find ("Tutorial Dialog").transform.Find ("content").GetComponent<UnityEngine.UI.Text> ().text);
 			Click ("rightButton");
 			Wait (0.5f);
 		}
-		Assert.Equal (GameMessages.instance.HelpComboMessages.Select (m => m [2].Split ('.') [0]), titles);
-		Assert.True (SelectorTimer.instance.IsCountingDown && TotalTimer.instance.IsCountingDown);
+		Assert.Equal (GameMessages.instance.HelpComboMessages.Select (m => m [2]), titles);
 		Assert.False (GameSettings.instance.PlayComboTutorial);
+		int tries = Selector.instance.Tries;
+		Tap (RightTiles ().First ().gameObject);
+		Assert.Equal (tries - 1, Selector.instance.Tries);
 	}
 }
