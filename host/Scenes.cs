@@ -132,7 +132,9 @@ public static class Scenes
 			m.alert = AlertPrefab ();
 			m.achievementMessage = AchievementMessagePrefab ();
 			m.inGameAchievementMessage = InGameAchievementMessagePrefab ();
-			m.privacyPolicy = Engine.MakePrefab (Add<UIPrivacyStatement> (Obj ("Privacy Policy")).gameObject);
+			UIPrivacyStatement privacy = Add<UIPrivacyStatement> (Obj ("Privacy Policy"));
+			Btn ("Close", privacy.transform, privacy, "close");
+			m.privacyPolicy = Engine.MakePrefab (privacy.gameObject);
 			m.MPgameOver = MPGameOverPrefab ();
 			m.MPpause = MPPausePrefab ();
 		});
@@ -274,6 +276,7 @@ public static class Scenes
 		Btn ("Restore Progress", scene.SettingsContainer.transform, scene, "LoadGame");
 		Btn ("Help", scene.SettingsContainer.transform, scene, "Help");
 		Btn ("Credits", scene.SettingsContainer.transform, scene, "Credits");
+		Btn ("Privacy Policy", scene.SettingsContainer.transform, GameObject.Find ("GameMessages").GetComponent<GameMessages> (), "ShowPrivacyPolicy");
 		scene.ColorSetsContainer = Obj ("ColorSetsContainer", t, false);
 		Add<ColorSetsMenu> (scene.ColorSetsContainer, m => m.buttonPrefab = ColorSetButtonPrefab ());
 		scene.AchievementsContainer = Obj ("AchievementsContainer", t, false);

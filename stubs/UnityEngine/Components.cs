@@ -166,7 +166,12 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f;
         public AudioClip clip;
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play()
+        {
+            isPlaying = true;
+            if (clip != null) Debug.Log("[Audio] " + name + " plays " + clip.name);
+        }
+
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
     }
