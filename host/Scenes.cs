@@ -341,7 +341,7 @@ public static class Scenes
 
 	#region Game boards
 
-	/// <summary>The board every game scene shares: grid, selector, selector timer, combo and lives.</summary>
+	/// <summary>The board every game scene shares: grid, selector (with its timer), combo and lives.</summary>
 	static List<GameObject> Board (Transform board, bool combo)
 	{
 		List<GameObject> sceneObjects = new List<GameObject> ();
@@ -382,7 +382,7 @@ public static class Scenes
 		bodyButton.onClick.AddPersistentListener (selector, "TouchAll");
 		sceneObjects.Add (selectorObject);
 
-		sceneObjects.Add (Add<SelectorTimer> (Obj ("SelectorTimer", board)).gameObject);
+		Add<SelectorTimer> (Obj ("SelectorTimer", selectorObject.transform));
 		if (combo) {
 			sceneObjects.Add (Add<Combo> (Obj ("Combo", board), c => {
 				c.SelectorAnimator = selector.SelectorAnimator;

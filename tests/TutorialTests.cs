@@ -58,6 +58,23 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
+	public void ATryThatRunsOutOfTimeIsDealtAgain ()
+	{
+		StartTutorial ();
+		while (GameControls.TutorialStage < 3 || GameControls.DialogShowing) {
+			Click ("rightButton");
+			Wait (0.5f);
+		}
+		string[] before = Grid.instance.tiles.Select (t => t.GetComponent<GridTile> ().Color + t.GetComponent<GridTile> ().Shape).ToArray ();
+		Wait (SelectorTimer.instance.RemainingTime + 0.1f);
+		Assert.NotEqual (before, Grid.instance.tiles.Select (t => t.GetComponent<GridTile> ().Color + t.GetComponent<GridTile> ().Shape));
+		Assert.True (GameControls.TutorialInteract && Selector.instance.IsReady);
+		ClearRound ();
+		Wait (0.5f);
+		Assert.Equal (4, GameControls.TutorialStage);
+	}
+
+	[Fact]
 	public void SkipReturnsToTheMainMenu ()
 	{
 		StartTutorial ();
