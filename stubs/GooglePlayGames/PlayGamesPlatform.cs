@@ -120,7 +120,6 @@ namespace GooglePlayGames
         bool connected;
         uint needed;
 
-        public RealTimeMultiplayerListener Listener { get { return listener; } }
         public bool Connected { get { return connected; } }
 
         public void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener) { Open(listener, minOpponents); }

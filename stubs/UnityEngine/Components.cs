@@ -256,7 +256,6 @@ namespace UnityEngine
     {
         public static int targetFrameRate;
         public static int loadedLevel { get { return Engine.LoadedLevel; } }
-        public static string loadedLevelName { get { return Engine.LoadedScene; } }
         public static void LoadLevel(string name) { Engine.LoadLater(name); }
         public static void LoadLevel(int index) { Engine.LoadLater(index); }
 
@@ -266,8 +265,8 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static int level { get; private set; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+        /// <summary>Only rendering depends on it, and nothing renders here.</summary>
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 
     public static class Debug

@@ -181,11 +181,6 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == this)) c.done = true;
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time });
@@ -207,7 +202,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Vector3 lossyScale
         {

@@ -130,7 +130,6 @@ namespace UnityEngine.UI
     public class Scrollbar : Selectable
     {
         public float size = 1f;
-        public float value;
     }
 
     public class VerticalLayoutGroup : Behaviour { }
