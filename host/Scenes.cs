@@ -423,6 +423,14 @@ public static class Scenes
 		return Add<TotalTimer> (Obj ("TotalTimer", board), t => t.totalTime = 60);
 	}
 
+	/// <summary>A board scene's level menu: a button a level, and back to the main menu.</summary>
+	static void LevelButtons (MonoBehaviour menu, GameObject container)
+	{
+		for (int level = 0; level < 5; level++)
+			Btn (DifficultySettings.GetName (level), container.transform, menu, "Play", level);
+		Btn ("Main Menu", container.transform, menu, "MainMenu");
+	}
+
 	static void TimeAttack ()
 	{
 		Transform canvas = Common ();
@@ -430,7 +438,8 @@ public static class Scenes
 		List<GameObject> sceneObjects = Board (board.transform, true);
 		sceneObjects.Add (Timer (board.transform).gameObject);
 
-		Add<TimeAttackMenu> (Obj ("Time Attack Menu", canvas), m => m.GameBoardContainer = board);
+		TimeAttackMenu menu = Add<TimeAttackMenu> (Obj ("Time Attack Menu", canvas), m => m.GameBoardContainer = board);
+		LevelButtons (menu, menu.MenuContainer);
 		Add<TutorialController> (Obj ("TutorialController"), c => {
 			c.sceneObjects = sceneObjects;
 			c.enabled = false;
@@ -444,7 +453,8 @@ public static class Scenes
 		GameObject board = Obj ("Game Board", canvas);
 		List<GameObject> sceneObjects = Board (board.transform, true);
 
-		Add<SurvivalMenu> (Obj ("Survival Menu", canvas), m => m.GameBoardContainer = board);
+		SurvivalMenu menu = Add<SurvivalMenu> (Obj ("Survival Menu", canvas), m => m.GameBoardContainer = board);
+		LevelButtons (menu, menu.MenuContainer);
 		Add<SurvivalController> (Obj ("SurvivalController"), c => c.sceneObjects = sceneObjects);
 	}
 

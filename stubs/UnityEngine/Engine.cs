@@ -144,9 +144,11 @@ namespace UnityEngine
             pendingDestroy.Clear();
             if (pendingScene != null)
             {
+                // The new scene runs its first frame before anything else can happen in it.
                 string name = pendingScene;
                 pendingScene = null;
                 LoadNow(name);
+                Frame();
             }
         }
 
