@@ -81,9 +81,10 @@ namespace GooglePlayGames
         /// <summary>A peer invites the local player to a room; the game's delegate decides.</summary>
         public void ReceiveInvitation(string inviterId, string inviterName)
         {
-            Participant inviter = RealTime.AddPeer(inviterId, inviterName);
+            Invitation invitation = new Invitation("invitation-" + inviterId, new Participant(inviterId, inviterName));
+            RealTime.invitations[invitation.InvitationId] = invitation.Inviter;
             if (invitationDelegate != null)
-                invitationDelegate(new Invitation("invitation-" + inviterId, inviter), false);
+                invitationDelegate(invitation, false);
         }
     }
 
@@ -116,6 +117,7 @@ namespace GooglePlayGames
     {
         readonly List<Participant> peers = new List<Participant>();
         public readonly List<byte[]> Sent = new List<byte[]>();
+        internal readonly Dictionary<string, Participant> invitations = new Dictionary<string, Participant>();
         RealTimeMultiplayerListener listener;
         bool connected;
         uint needed;
@@ -125,7 +127,13 @@ namespace GooglePlayGames
         public void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener) { Open(listener, minOpponents); }
         public void CreateWithInvitationScreen(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener) { Open(listener, minOpponents); }
         public void AcceptFromInbox(RealTimeMultiplayerListener listener) { Open(listener, 1); }
-        public void AcceptInvitation(string invitationId, RealTimeMultiplayerListener listener) { Open(listener, 1); }
+        /// <summary>The inviter's room: the inviter is in it.</summary>
+        public void AcceptInvitation(string invitationId, RealTimeMultiplayerListener listener)
+        {
+            Participant inviter;
+            if (invitations.TryGetValue(invitationId, out inviter) && !peers.Contains(inviter)) peers.Add(inviter);
+            Open(listener, 1);
+        }
 
         void Open(RealTimeMultiplayerListener roomListener, uint minOpponents)
         {
