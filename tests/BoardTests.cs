@@ -24,7 +24,7 @@ public class BoardTests : GameTest
 		Wait (3.5f);
 		Assert.True (Grid.instance.IsReady && Selector.instance.IsReady);
 		Assert.Equal (16, Grid.instance.tiles.Count);
-		Assert.NotEqual ("", Selector.instance.SelectorText.text);
+		Assert.True (Selector.instance.Tries > 0);
 		Assert.True (TotalTimer.instance.RemainingTime < 60 && SelectorTimer.instance.IsCountingDown);
 	}
 
