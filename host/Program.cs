@@ -90,7 +90,7 @@ public static class Program
 					+ " count=" + Selector.instance.SelectorText.text + (Selector.instance.WhichRound == GameConsts.RoundSelectorPattern
 					? " pattern=" + string.Concat (Selector.instance.Pattern.Take (Grid.instance.GridSize * Grid.instance.GridSize).Select (b => b ? '#' : '.')) : ""));
 			foreach (GridTile tile in Engine.SceneObjects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent<GridTile> ()).Where (t => t != null))
-				Console.WriteLine (tile.name + " " + tile.Color + " " + tile.Shape + (tile.TileBoxCollider.enabled ? "" : " taken"));
+				Console.WriteLine (tile.name + " " + tile.Color + " " + tile.Shape + (tile.TileBoxCollider.enabled && tile.ID != -1 ? "" : " taken"));
 			return;
 		case "prefs":
 			string key = Rest (w, 1);

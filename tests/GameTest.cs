@@ -101,7 +101,7 @@ public abstract class GameTest : IDisposable
 	{
 		Selector s = Selector.instance;
 		return Engine.SceneObjects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent<GridTile> ())
-			.Where (t => t != null && t.TileBoxCollider.enabled)
+			.Where (t => t != null && t.TileBoxCollider.enabled && t.ID != -1)
 			.Where (t => s.WhichRound == GameConsts.RoundSelectorPattern ? s.Pattern [t.ID]
 				: (s.Color == "" || t.Color == s.Color) && (s.Shape == "" || t.Shape == s.Shape)).ToList ();
 	}
@@ -110,7 +110,7 @@ public abstract class GameTest : IDisposable
 	{
 		List<GridTile> right = RightTiles ();
 		return Engine.SceneObjects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent<GridTile> ())
-			.First (t => t != null && t.TileBoxCollider.enabled && !right.Contains (t));
+			.First (t => t != null && t.TileBoxCollider.enabled && t.ID != -1 && !right.Contains (t));
 	}
 
 	/// <summary>Takes the selector's tiles one by one until the round is cleared.</summary>
