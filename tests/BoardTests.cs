@@ -152,10 +152,7 @@ public class BoardTests : GameTest
 	{
 		StartBoard ("Game Board Time Attack", 1);
 		Selector.instance.newSelection (false);
-		ClearRound ();
-		Wait (0.5f);
-		TotalTimer.instance.remainingTime = 0.1f;
-		Wait (0.2f);
+		RunOutTheGameTimer ();
 		Assert.True (TotalTimer.instance.IsTimeOver);
 		Assert.False (GameControls.GameOver);
 

@@ -120,6 +120,15 @@ public abstract class GameTest : IDisposable
 			Tap (RightTiles ().First ().gameObject);
 	}
 
+	/// <summary>Clears a round, then lets the game timer run out while the next round is on.</summary>
+	protected static void RunOutTheGameTimer ()
+	{
+		ClearRound ();
+		Wait (0.5f);
+		TotalTimer.instance.remainingTime = 0.1f;
+		Wait (0.2f);
+	}
+
 	/// <summary>A new player who has had the tutorial starts a game on the board scene.</summary>
 	protected static void StartBoard (string scene, int level)
 	{

@@ -170,10 +170,7 @@ public class MultiPlayerTests : GameTest
 	public void GameOverRanksThePlayersAndCountsTheWin ()
 	{
 		HostMatch ("z1");
-		ClearRound ();
-		Wait (0.5f);
-		TotalTimer.instance.remainingTime = 0.1f;
-		Wait (0.2f);
+		RunOutTheGameTimer ();
 		ClearRound ();
 		Wait (0.5f);
 		Assert.Equal (GameControls.GameScore, BitConverter.ToInt32 (Sent (70).Single (), 2));

@@ -48,10 +48,7 @@ public class PlayServicesTests : GameTest
 		Assert.Equal (1, first.IsPlayUnlocked);
 
 		StartBoard ("Game Board Time Attack", 3);
-		ClearRound ();
-		Wait (0.5f);
-		TotalTimer.instance.remainingTime = 0.1f;
-		Wait (0.2f);
+		RunOutTheGameTimer ();
 		ClearRound ();
 		Wait (0.5f);
 		Assert.Equal (GameControls.GameScore, Play.Scores [GameSettings.instance.LeaderboardID ["Hard"]]);
