@@ -35,6 +35,7 @@ public static class Program
 				Console.WriteLine ("? " + e.Message);
 			}
 		}
+		PlayerPrefs.Save ();
 		return 0;
 	}
 

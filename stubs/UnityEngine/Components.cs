@@ -204,11 +204,15 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Preferences kept in memory and written through to a file (path set by the host).</summary>
+    /// <summary>
+    /// Preferences kept in memory and saved to a file (path set by the host) at the end of each
+    /// frame that changed them, and by Save.
+    /// </summary>
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         static string path;
+        static bool changed;
 
         public static string FilePath
         {
@@ -216,6 +220,7 @@ namespace UnityEngine
             set
             {
                 path = value;
+                changed = false;
                 values.Clear();
                 if (path == null || !File.Exists(path)) return;
                 foreach (string line in File.ReadAllLines(path))
@@ -231,12 +236,15 @@ namespace UnityEngine
 
         public static void Save()
         {
+            changed = false;
             if (path == null) return;
             File.WriteAllLines(path, values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + kv.Key + "\t"
                 + Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
         }
 
-        static void Set(string key, object value) { values[key] = value; Save(); }
+        internal static void SaveChanges() { if (changed) Save(); }
+
+        static void Set(string key, object value) { values[key] = value; changed = true; }
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Set(key, value); }
@@ -248,8 +256,8 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
         public static string GetString(string key) { return GetString(key, string.Empty); }
         public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
-        public static void DeleteAll() { values.Clear(); Save(); }
+        public static void DeleteKey(string key) { values.Remove(key); changed = true; }
+        public static void DeleteAll() { values.Clear(); changed = true; }
     }
 
     public static class Application

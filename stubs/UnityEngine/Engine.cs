@@ -113,7 +113,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, then destroys and scene loads.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, then destroys, saves changed preferences and loads a scene.</summary>
         public static void Frame()
         {
             Time.deltaTime = FrameTime;
@@ -142,6 +142,7 @@ namespace UnityEngine
             Input.EndFrame();
             foreach (Object o in pendingDestroy.ToList()) DestroyNow(o);
             pendingDestroy.Clear();
+            PlayerPrefs.SaveChanges();
             if (pendingScene != null)
             {
                 // The new scene runs its first frame before anything else can happen in it.
