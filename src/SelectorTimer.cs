@@ -34,7 +34,8 @@ public class SelectorTimer : MonoBehaviour
 				Selector.instance.newSelection (true);
 			}
 		} else if (GameControls.GameMode == GameControls.GameModes.Survival) {
-			if (countingDown) {
+			// With no overall timer to pause, a help dialog holds the round itself.
+			if (countingDown && !GameControls.DialogShowing) {
 				remainingTime -= Time.deltaTime;
 				if (remainingTime > 0) {
 					FillTime ();

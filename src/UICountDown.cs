@@ -29,7 +29,13 @@ public class UICountDown : MonoBehaviour {
 		if (resume) {
 			// The board comes back as it was, since Grid.WasPaused keeps the tiles.
 			GameControls.ActivateObjects (true, GameControls.SceneObjects);
-			SelectorTimer.instance.Play ();
+			if (!Grid.instance.IsReady && Selector.instance.IsReady) {
+				// The pause came between two rounds and hid the selector before it dealt the next.
+				Grid.instance.initGrid ();
+				Selector.instance.initSelector ();
+			} else {
+				SelectorTimer.instance.Play ();
+			}
 			if (TotalTimer.instance != null && !TotalTimer.instance.IsTimeOver)
 				TotalTimer.instance.Play ();
 		}

@@ -59,7 +59,7 @@ public class UIPause : MonoBehaviour {
 		UnityAction mainMenuAction = delegate {
 			AudioSystem.instance.clickButton();
 			GameSettings.instance.DestroyAds();
-			GameSettings.instance.IncremetTotalPlayTime( TotalTimer.instance.EffectiveTime );
+			if (TotalTimer.instance != null) GameSettings.instance.IncremetTotalPlayTime( TotalTimer.instance.EffectiveTime );
 			Application.LoadLevel("Main Menu");
 		};
 		

@@ -182,12 +182,30 @@ public class BoardTests : GameTest
 		Assert.True (SelectorTimer.instance.IsCountingDown);
 		Assert.Equal (board, Grid.instance.tiles.Select (t => t.GetComponent<GridTile> ().Color).ToArray ());
 
+		// A pause right after the last tile of a round still brings the next round, at no cost.
+		int lives = GameControls.SurvivalLives;
+		ClearRound ();
+		Tap (Find ("Pause Button"));
+		Click ("Resume");
+		Wait (3.5f);
+		Assert.True (Grid.instance.IsReady && Selector.instance.Tries > 0);
+		Assert.Equal (lives, GameControls.SurvivalLives);
+
 		Tap (Find ("Pause Button"));
 		Click ("Restart");
 		Assert.Equal ("Restart", Dialog ());
 		Click ("rightButton");
 		Assert.Equal (0, GameControls.GameScore);
 		Assert.True (Find ("Survival Menu") != null);
+
+		Get<SurvivalMenu> ().Play (1);
+		Wait (3.5f);
+		Tap (Find ("Pause Button"));
+		Click ("Main Menu");
+		Click ("rightButton");
+		Assert.Equal ("Main Menu", Engine.LoadedScene);
+		// Survival has no game timer whose time could be added.
+		Assert.False (PlayerPrefs.HasKey ("TotalPlayTime"));
 	}
 
 	[Fact]

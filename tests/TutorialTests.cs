@@ -102,8 +102,14 @@ public class TutorialTests : GameTest
 			Wait (0.5f);
 		}
 		List<string> titles = new List<string> ();
+		float time = SelectorTimer.instance.RemainingTime;
+		int lives = GameControls.SurvivalLives;
 		for (int i = 0; i < 4; i++) {
+			// The player reads: the round, its timer and the lives wait.
+			Wait (5);
 			Assert.Empty (RightTiles ());
+			Assert.Equal (time, SelectorTimer.instance.RemainingTime);
+			Assert.Equal (lives, GameControls.SurvivalLives);
 			if (TotalTimer.instance != null)
 				Assert.True (TotalTimer.instance.IsPaused);
 			titles.Add (Find ("Tutorial Dialog").transform.Find ("content").GetComponent<UnityEngine.UI.Text> ().text);

@@ -216,7 +216,7 @@ namespace UnityEngine
         public static void Reset()
         {
             pendingScene = null;
-            foreach (GameObject o in objects) o.destroyed = true;
+            foreach (GameObject o in objects) { o.destroyed = true; foreach (Component c in o.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             scenes.Clear(); Errors.Clear();
             QuitRequested = false;
