@@ -136,11 +136,28 @@ public static class GameControls
 		MPRemoveDeadPlayer (participantId);
 	}
 
+	/// <summary>
+	/// A player who is gone leaves the players list, with its place in DonePlayers, so that game
+	/// over waits only for those still in the match.
+	/// </summary>
 	public static void MPRemoveDeadPlayer (string participantId)
 	{
+		MPManager mp = MPManager.Instance;
 		LastPing.Remove (participantId);
+		int pos = mp.Players == null ? -1 : mp.Players.FindIndex (p => p.ParticipantId == participantId);
+		if (pos >= 0) {
+			mp.Players.RemoveAt (pos);
+			List<bool> done = new List<bool> (mp.DonePlayers);
+			done.RemoveAt (pos);
+			done.Add (false);
+			mp.DonePlayers = done.ToArray ();
+		}
 		if (MPScore.instance != null)
 			MPScore.instance.RemovePlayer (participantId);
+		// The result may have waited only for this player.
+		if (LastPing.Count > 0 && UIMPGameOver.instance != null && UIMPGameOver.instance.Waiting.activeSelf
+			&& mp.AllSame (mp.DonePlayers, true))
+			UIMPGameOver.instance.UpdateScores ();
 	}
 
 	public static void HandleTouch (Transform touched)
@@ -192,8 +209,11 @@ public static class GameControls
 		AudioSystem.instance.PlayTileAudio (AudioSystem.instance.correctTile, CorrectHits);
 
 		// Points: level, tile set, colour set and round multipliers, raised by the combo streak.
-		float multiplier = level.ScoreMultiplier * Grid.instance.CurrentTileSet.DifficultyMultiplier
-			* Grid.instance.CurrentColorsSet.DifficultyMultiplier * DifficultySettings.RoundMultiplier [round];
+		// A match's round brings its own sets.
+		TileSet tileSet = MultiPlayer ? GameSettings.instance.CurrentMPround.TileSet : Grid.instance.CurrentTileSet;
+		ColorSet colorSet = MultiPlayer ? GameSettings.instance.CurrentMPround.ColorSet : Grid.instance.CurrentColorsSet;
+		float multiplier = level.ScoreMultiplier * tileSet.DifficultyMultiplier
+			* colorSet.DifficultyMultiplier * DifficultySettings.RoundMultiplier [round];
 		if (!MultiPlayer && Combo.instance != null)
 			multiplier *= 1 + Combo.instance.ConsecutiveCombo * level.ComboIncrementalMultiplier;
 		int points = Mathf.RoundToInt (10 * multiplier);

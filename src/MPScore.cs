@@ -48,7 +48,7 @@ public class MPScore : MonoBehaviour {
                 PlayersNames[i].text = (MPManager.Instance.GetPlayers()[i].ParticipantId == MPManager.Instance.MyParticipantId ? "You" : MPManager.Instance.GetPlayers()[i].DisplayName );
                 // Guarded so that enabling the object again does not add duplicate ids; new
                 // entries are seeded with slot 0's score.
-                if (!mPlayerRank.ContainsKey(MPManager.Instance.GetPlayers()[i].ParticipantId)) {
+                if (!mPlayersID.Contains(MPManager.Instance.GetPlayers()[i].ParticipantId)) {
                     mPlayersID.Add(MPManager.Instance.GetPlayers()[i].ParticipantId);
                     mPlayerRank.Add(MPManager.Instance.GetPlayers()[i].ParticipantId, mGameScore[0]);
                 }
@@ -77,7 +77,7 @@ public class MPScore : MonoBehaviour {
     public void AddScore(string participantID, int score)
     {
         int index = mPlayersID.IndexOf(participantID);
-        if (index >= 0)
+        if (mPlayerRank.ContainsKey(participantID))
         {
             mGameScore[mPlayersID.IndexOf(participantID)] += score;
             mPlayerRank[participantID] += score;
@@ -169,6 +169,9 @@ public class MPScore : MonoBehaviour {
             GameMessages.instance.ShowAlert(PlayersNames[index].text + " left the game!", 0.8f);
             mGameScore[index] = 0;
             PlayersScores[index].text = "--";
+            // A player who left no longer ranks.
+            mPlayerRank.Remove(participantID);
+            UpdateMyRank();
         }
         //Check if game is over
         if (MPManager.Instance.GetPlayers().Count < 2 || GameControls.LastPing.Count == 0)

@@ -170,12 +170,12 @@ public class UIMPGameOver : MonoBehaviour
 		}else{
 			GameSettings.instance.IncremetTotalMPLost();
 		}
-		// j counts opponents only. The local player is skipped, so the UI arrays fill from 0 and
-		// need one entry fewer than the player count.
+		// j counts opponents only. The local player and the players who left (no rank) are
+		// skipped, so the UI arrays fill from 0 and need one entry fewer than the player count.
 		int j = 0;
-		for(int i = 0 ; i < MPManager.Instance.GetPlayers().Count; i ++){
-			if(MPScore.instance.mPlayersID[i] != MPManager.Instance.MyParticipantId){
-				Names[j].text = MPManager.Instance.GetPlayers()[i].DisplayName;
+		for(int i = 0 ; i < MPScore.instance.mPlayersID.Count; i ++){
+			if(MPScore.instance.mPlayersID[i] != MPManager.Instance.MyParticipantId && MPScore.instance.mPlayerRank.ContainsKey( MPScore.instance.mPlayersID[i] )){
+				Names[j].text = MPManager.Instance.GetPlayers().Find( p => p.ParticipantId == MPScore.instance.mPlayersID[i] ).DisplayName;
 				PContainers[j].gameObject.SetActive( true );
 				Ranks[j].text = MPScore.instance.GetRankString( MPScore.instance.GetRank( MPScore.instance.mPlayersID[i] ) );
 				Scores[j].text = MPScore.instance.mPlayerRank[ MPScore.instance.mPlayersID[i] ].ToString();

@@ -190,6 +190,46 @@ public class MultiPlayerTests : GameTest
 	}
 
 	[Fact]
+	public void APlayerWhoLeavesNeitherRanksNorHoldsUpTheResult ()
+	{
+		HostMatch ("y1", "z1");
+		Deliver ("y1", new byte[] { 1, 65 }.Concat (BitConverter.GetBytes (2000)).ToArray ());
+		Deliver ("z1", new byte[] { 1, 65 }.Concat (BitConverter.GetBytes (5)).ToArray ());
+		RunOutTheGameTimer ();
+		ClearRound ();
+		Wait (0.5f);
+		Deliver ("z1", new byte[] { 1, 70 }.Concat (BitConverter.GetBytes (1000)).ToArray ());
+		Assert.True (UIMPGameOver.instance.Waiting.activeSelf);
+
+		Room.Disconnect ("y1");
+		Engine.Frame ();
+		Assert.False (UIMPGameOver.instance.Waiting.activeSelf);
+		Assert.Equal ("2nd", UIMPGameOver.instance.RankText.text);
+		Assert.Equal (new[] { "Z1", "1st", "1000" }, new[] { UIMPGameOver.instance.Names [0].text, UIMPGameOver.instance.Ranks [0].text, UIMPGameOver.instance.Scores [0].text });
+		Assert.False (UIMPGameOver.instance.PContainers [1].activeSelf);
+		Assert.Equal (1, PlayerPrefs.GetInt ("TotalMPLost"));
+	}
+
+	[Fact]
+	public void MatchPointsUseTheRoundsSets ()
+	{
+		OpenLobby ("a1");
+		Click ("Quick Game");
+		Click ("MPStartButton");
+		Deliver ("a1", 1, 73, 4, 0, 0, 0);
+		// Round 0 shows Cards, the others Outline: one tile of a kind to take.
+		for (byte i = 0; i < 15; i++)
+			Deliver ("a1", new byte[] { 1, 72, i }.Concat (RoundsGenerator.SerializeString ((i == 0 ? "0:22" : "0:0") + ";" + new string ('0', 32) + ";4:00:1")).ToArray ());
+		Deliver ("a1", 1, 71);
+		Wait (3.5f);
+		ClearRound ();
+		int cards = GameControls.GameScore;
+		Wait (0.5f);
+		ClearRound ();
+		Assert.True (cards > GameControls.GameScore - cards);
+	}
+
+	[Fact]
 	public void ThePauseOverlayShowsTheRankAndQuittingIsALoss ()
 	{
 		HostMatch ("z1");

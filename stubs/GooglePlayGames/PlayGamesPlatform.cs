@@ -110,8 +110,9 @@ namespace GooglePlayGames
     }
 
     /// <summary>
-    /// The real-time room. It connects once it holds the opponents asked for; the host adds peers,
-    /// delivers their packets and disconnects them; sent packets are printed.
+    /// The real-time room. It connects once it holds the opponents asked for, at the earliest on the
+    /// frame after the call that opens it; the host adds peers, delivers their packets and
+    /// disconnects them; sent packets are printed.
     /// </summary>
     public class RealTimeClient
     {
@@ -141,7 +142,7 @@ namespace GooglePlayGames
             connected = false;
             needed = minOpponents;
             listener.OnRoomSetupProgress(20f);
-            TryConnect();
+            Engine.NextFrame.Add(TryConnect);
         }
 
         void TryConnect()

@@ -29,6 +29,8 @@ namespace UnityEngine
         public static int LoadedLevel = -1;
         public static string LoadedScene;
         public static float FrameTime = 0.02f;
+        /// <summary>What a plug-in stand-in answers on the next frame, as a service answers later than the call.</summary>
+        public static readonly List<Action> NextFrame = new List<Action>();
 
         public static IEnumerable<GameObject> SceneObjects { get { return objects.Where(o => !o.destroyed && !IsAsset(o)); } }
 
@@ -119,6 +121,7 @@ namespace UnityEngine
             Time.deltaTime = FrameTime;
             Time.time += FrameTime;
             Input.BeginFrame();
+            foreach (Action answer in NextFrame.ToList()) { NextFrame.Remove(answer); Guard(answer); }
             foreach (Behaviour b in behaviours.ToList())
                 if (b.live && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
             foreach (string pass in new[] { "FixedUpdate", "Update" })
@@ -218,7 +221,7 @@ namespace UnityEngine
             pendingScene = null;
             foreach (GameObject o in objects) { o.destroyed = true; foreach (Component c in o.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-            scenes.Clear(); Errors.Clear();
+            scenes.Clear(); Errors.Clear(); NextFrame.Clear();
             QuitRequested = false;
             LoadedLevel = -1;
             Time.time = 0;
