@@ -111,10 +111,14 @@ public static class Scenes
 	static Transform Common ()
 	{
 		Add<GameSettings> (Obj ("GameSettings"), s => s.DEBUG = Debug);
-		Add<AudioSystem> (Obj ("AudioSystem"), a => {
+		AudioSystem audio = Add<AudioSystem> (Obj ("AudioSystem"), a => {
 			a.MusicClips.Add (new AudioClip { name = "Main Menu Theme" });
 			a.GameBoardMusicClips.Add (new AudioClip { name = "Game Board Theme" });
 		});
+		// Each effect source plays a clip named after it.
+		foreach (FieldInfo f in typeof(AudioSystem).GetFields ())
+			if (f.FieldType == typeof(AudioSource) && f.Name != "music")
+				((AudioSource)f.GetValue (audio)).clip = new AudioClip { name = f.Name };
 		Add<CoinSystem> (Obj ("CoinSystem"), c => c.coinTag = "Coins");
 
 		Transform canvas = Obj ("Canvas").transform;
@@ -314,6 +318,8 @@ public static class Scenes
 		GameObject root = Obj ("Set");
 		Button b = root.AddComponent<Button> ();
 		ColorSetButton s = Add<ColorSetButton> (root, c => {
+			c.coinContainer = Obj ("coinContainer", root.transform);
+			c.coins = Obj ("coins", c.coinContainer.transform).AddComponent<Text> ();
 			c.background = root.AddComponent<Image> ();
 			c.selectedColor = new Color (1, 0.92f, 0.23f);
 			c.defaultColor = Color.white;
@@ -328,6 +334,8 @@ public static class Scenes
 		GameObject root = Obj ("Achievement", null, false);
 		Button b = root.AddComponent<Button> ();
 		AchievementButton a = Add<AchievementButton> (root, c => {
+			c.coinContainer = Obj ("coinContainer", root.transform);
+			c.coins = Obj ("coins", c.coinContainer.transform).AddComponent<Text> ();
 			c.unlockContainer = Obj ("unlockContainer", root.transform, false);
 			c.unlockTextMask = Obj ("unlockTextMask", root.transform, false);
 			c.unlockText = Obj ("unlockText", root.transform, false).AddComponent<Text> ();

@@ -21,8 +21,10 @@ public class GameSettings : MonoBehaviour {
 
 	const string BannerAdUnitId = "<BANNER_AD_UNIT_ID>";
 	const string InterstitialAdUnitId = "<INTERSTITIAL_AD_UNIT_ID>";
-	BannerView banner;
-	InterstitialAd interstitial;
+	// Ads outlive the scene that made them, as the plug-in's do: the next scene's DestroyAds takes
+	// them away.
+	static BannerView banner;
+	static InterstitialAd interstitial;
 
 	/// <summary>
 	/// An invitation accepted outside the multiplayer lobby, taken up once the lobby is open.

@@ -91,12 +91,18 @@ public class PlayServicesTests : GameTest
 		PlayerPrefs.SetInt ("showTutorial", 0);
 		SceneMainMenu.instance.Play ();
 		Assert.True (SceneMainMenu.instance.GameModeContainer.activeSelf);
-		FieldInfo banner = typeof(GameSettings).GetField ("banner", BindingFlags.NonPublic | BindingFlags.Instance);
-		BannerView shown = (BannerView)banner.GetValue (GameSettings.instance);
+		FieldInfo banner = typeof(GameSettings).GetField ("banner", BindingFlags.NonPublic | BindingFlags.Static);
+		BannerView shown = (BannerView)banner.GetValue (null);
 		Assert.True (shown.Loaded);
 		Click ("Survival");
 		Assert.True (shown.Destroyed);
 		Engine.Frame ();
-		Assert.True (((BannerView)banner.GetValue (GameSettings.instance)).Loaded);
+		BannerView board = (BannerView)banner.GetValue (null);
+		Assert.True (board.Loaded);
+
+		// The level menu's Main Menu leaves the board's banner to the main menu, which takes it away.
+		Click ("Main Menu");
+		Assert.True (board.Destroyed);
+		Assert.True (((BannerView)banner.GetValue (null)).Loaded);
 	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for the ads plug-in (no ad service can be reached here): a request loads at once and
 // raises the loaded event, or the failed one while NoFill is set; an interstitial's Show raises its
-// closed event.
+// closed event. Each of these, and a Destroy, prints a line.
 using System;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -37,15 +38,23 @@ namespace GoogleMobileAds.Api
         public string AdUnitId { get; protected set; }
         public bool Loaded { get; protected set; }
         public bool Destroyed { get; private set; }
+        /// <summary>"banner" or "interstitial", as the printed lines name the ad.</summary>
+        protected string Kind;
 
         public void LoadAd(AdRequest request)
         {
             Loaded = !AdRequest.NoFill;
+            Debug.Log("[Ads] " + Kind + (Loaded ? " loaded" : " failed to load: no fill"));
             if (Loaded) { if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); }
             else if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
         }
 
-        public void Destroy() { Destroyed = true; Loaded = false; }
+        public void Destroy()
+        {
+            Destroyed = true;
+            Loaded = false;
+            Debug.Log("[Ads] " + Kind + " destroyed");
+        }
     }
 
     public class BannerView : AdBase
@@ -56,6 +65,7 @@ namespace GoogleMobileAds.Api
         {
             AdUnitId = adUnitId;
             Position = position;
+            Kind = "banner";
         }
     }
 
@@ -63,7 +73,11 @@ namespace GoogleMobileAds.Api
     {
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; }
+        public InterstitialAd(string adUnitId)
+        {
+            AdUnitId = adUnitId;
+            Kind = "interstitial";
+        }
 
         public bool IsLoaded() { return Loaded; }
 
@@ -72,6 +86,8 @@ namespace GoogleMobileAds.Api
         {
             if (!Loaded) return;
             Loaded = false;
+            Debug.Log("[Ads] interstitial shown");
+            Debug.Log("[Ads] interstitial closed");
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
     }
