@@ -102,9 +102,9 @@ public class ColorSet
     }
     public Color RandomColor
     {
-        // Random.Range with int arguments excludes the upper bound, so every entry can be picked,
-        // including the two selector colours at the end. An empty array would throw.
-        get { return colors[UnityEngine.Random.Range(0,colors.Length)]; }
+        // Random.Range with int arguments excludes the upper bound, so only the tile colours are
+        // picked, never the two selector colours at the end.
+        get { return colors[UnityEngine.Random.Range(0,colors.Length - 2)]; }
     }
     public Color[] Colors
     {

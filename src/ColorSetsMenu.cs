@@ -1,13 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds one button per colour set each time the menu is enabled.
+/// Builds one button per colour set each time the menu is enabled, in place of the last ones.
 /// </summary>
 public class ColorSetsMenu : MonoBehaviour {
 	public GameObject buttonPrefab;
 	public GameObject buttonsContainer;
 
 	void OnEnable () {
+		foreach (Transform oldButton in buttonsContainer.transform)
+			Destroy(oldButton.gameObject);
 		for (int i=0; i<ColorSets.Count; i++) {
 			GameObject button = Instantiate(buttonPrefab) as GameObject;
 			button.SetActive(true);

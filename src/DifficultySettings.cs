@@ -204,7 +204,7 @@ public class DifficultySettings {
     /// </summary>
     public static int GetGridSize(string name){
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.GridSize;
     }
@@ -212,7 +212,7 @@ public class DifficultySettings {
     public static int GetLives(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.Lives;
     }
@@ -220,7 +220,7 @@ public class DifficultySettings {
     public static int GetMinSelector(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.MinSelector;
     }
@@ -228,7 +228,7 @@ public class DifficultySettings {
     public static int GetMaxSelector(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.MaxSelector;
     }
@@ -236,7 +236,7 @@ public class DifficultySettings {
     public static float GetSelectorTimer(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.SelectorTimer;
     }
@@ -244,7 +244,7 @@ public class DifficultySettings {
     public static float GetScoreMultiplier(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.ScoreMultiplier;
     }
@@ -252,7 +252,7 @@ public class DifficultySettings {
     public static float GetComboMultiplier(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0f;
         return level.ComboMultiplier;
     }
@@ -260,7 +260,7 @@ public class DifficultySettings {
     public static float GetComboTimeLimitMultiplier(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0f;
         return level.ComboTimeLimitMultiplier;
     }
@@ -268,7 +268,7 @@ public class DifficultySettings {
     public static float GetComboIncrementalMultiplier(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.ComboIncrementalMultiplier;
     }
@@ -276,7 +276,7 @@ public class DifficultySettings {
     public static bool GetRandomGrid(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return false;
         return level.RandomGrid;
     }
@@ -284,7 +284,7 @@ public class DifficultySettings {
     public static float GetLimitSelector(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.LimitSelector;
     }
@@ -292,7 +292,7 @@ public class DifficultySettings {
     public static float GetTimeIncrement(string name)
     {
         LevelSettings level = GetLevel(name);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.TimeIncrement;
     }
@@ -304,7 +304,7 @@ public class DifficultySettings {
     public static string GetName(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return string.Empty;
         return level.Name;
     }
@@ -312,7 +312,7 @@ public class DifficultySettings {
     public static int GetLives(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.Lives;
     }
@@ -320,7 +320,7 @@ public class DifficultySettings {
     public static int GetMinSelector(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.MinSelector;
     }
@@ -328,7 +328,7 @@ public class DifficultySettings {
     public static int GetMaxSelector(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.MaxSelector;
     }
@@ -336,7 +336,7 @@ public class DifficultySettings {
     public static float GetSelectorTimer(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.SelectorTimer;
     }
@@ -344,7 +344,7 @@ public class DifficultySettings {
     public static float GetScoreMultiplier(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.ScoreMultiplier;
     }
@@ -352,7 +352,7 @@ public class DifficultySettings {
     public static float GetComboMultiplier(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0f;
         return level.ComboMultiplier;
     }
@@ -360,7 +360,7 @@ public class DifficultySettings {
     public static float GetComboTimeLimitMultiplier(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0f;
         return level.ComboTimeLimitMultiplier;
     }
@@ -368,7 +368,7 @@ public class DifficultySettings {
     public static float GetComboIncrementalMultiplier(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.ComboIncrementalMultiplier;
     }
@@ -376,7 +376,7 @@ public class DifficultySettings {
     public static bool GetRandomGrid(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return false;
         return level.RandomGrid;
     }
@@ -384,7 +384,7 @@ public class DifficultySettings {
     public static float GetLimitSelector(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.LimitSelector;
     }
@@ -392,7 +392,7 @@ public class DifficultySettings {
     public static float GetTimeIncrement(int gridSize, bool byGrid)
     {
         LevelSettings level = GetLevel(gridSize, byGrid);
-        if (level.Name == string.Empty)
+        if (level == null)
             return 0;
         return level.TimeIncrement;
     }

@@ -67,7 +67,7 @@ public class Grid : MonoBehaviour
     {
         if (DifficultySettings.CurrentLevel.RandomGrid)
         {
-            RandomTileSet = Random.Range(0, UnlockedTileSets.Length - 1);
+            RandomTileSet = Random.Range(0, UnlockedTileSets.Length);
             TileSet currentTileSet = UnlockedTileSets[RandomTileSet];
             // The keys shape_0..shape_5 and color_0..color_3 must match the keys built in Start
             // and GetMPSets, because tiles store these strings and look them up here.
@@ -81,7 +81,7 @@ public class Grid : MonoBehaviour
                 {"shape_5", currentTileSet.Sprites[5]},
             };
 
-            RandomColorSet = Random.Range(0, UnlockedColorSets.Length - 1);
+            RandomColorSet = Random.Range(0, UnlockedColorSets.Length);
             ColorSet currentColorSet = UnlockedColorSets[RandomColorSet];
             colorDict = new Dictionary<string, Color>()
             {

@@ -38,9 +38,9 @@ public class Lives : MonoBehaviour {
 	}
 	
 	public void SubtractLife(){
-		if(fisrtEmptyIndex >= DifficultySettings.CurrentLevel.Lives && DifficultySettings.CurrentLevel.Lives < 5)
+		if(fisrtEmptyIndex > DifficultySettings.CurrentLevel.Lives && DifficultySettings.CurrentLevel.Lives < 5)
 		{
-			Hearts[fisrtEmptyIndex].gameObject.SetActive(false);
+			Hearts[fisrtEmptyIndex - 1].gameObject.SetActive(false);
 		}
 		// The last full heart sits just before the first empty slot.
 		Hearts[fisrtEmptyIndex - 1].Full.fillAmount = 0;
@@ -54,9 +54,9 @@ public class Lives : MonoBehaviour {
 	}
 	
 	public void AddLife(){
-		float fillX = Hearts[fisrtEmptyIndex].Full.fillAmount;
-		if(fisrtEmptyIndex == 5-1)
+		if(fisrtEmptyIndex == 5)
 			return;
+		float fillX = Hearts[fisrtEmptyIndex].Full.fillAmount;
 		Hearts[fisrtEmptyIndex].gameObject.SetActive(true);
 		Hearts[fisrtEmptyIndex].Full.fillAmount = 1;
 		

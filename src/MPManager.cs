@@ -412,7 +412,8 @@ public class MPManager : RealTimeMultiplayerListener {
             break;
         case 76:
             if (!sInstance.MasterPlayer) return;
-            if (data.Length < 3) break;
+            if (data.Length < 4) break;
+            int lastRound = BitConverter.ToInt16(data, 2);
             // Seeded with the highest round index held locally, then lowered to the smallest count
             // reported; for example, 20 rounds held and reports of 12 and 9 leave 9.
             if (MinLastRoundReceived == 0) {
@@ -421,8 +422,8 @@ public class MPManager : RealTimeMultiplayerListener {
             Debug.Log("MinLasROund " + MinLastRoundReceived);
             LastRoundReceived++;
             Debug.Log ("LastRoundReceived " + LastRoundReceived + " from " + senderId);
-            MinLastRoundReceived = data[2] < MinLastRoundReceived ? data[2] : MinLastRoundReceived;
-            Debug.Log("New MinLasROund " + data[2] + " " + MinLastRoundReceived + " from " + senderId);
+            MinLastRoundReceived = lastRound < MinLastRoundReceived ? lastRound : MinLastRoundReceived;
+            Debug.Log("New MinLasROund " + lastRound + " " + MinLastRoundReceived + " from " + senderId);
             Players = GetPlayers();
             // Waits for a report from every player except the host itself.
             if (LastRoundReceived == Players.Count - 1)
@@ -435,9 +436,9 @@ public class MPManager : RealTimeMultiplayerListener {
             break;
         case 78:
             if (sInstance.MasterPlayer) break;
-            if (data.Length < 3) break;
-            Debug.Log("***** Received: New round received: " + data[2]);
-            RoundsReceived = data[2];
+            if (data.Length < 4) break;
+            Debug.Log("***** Received: New round received: " + BitConverter.ToInt16(data, 2));
+            RoundsReceived = BitConverter.ToInt16(data, 2);
             break;
         case 80:
 			int readyPos = GetPlayerPos (senderId);
@@ -449,10 +450,10 @@ public class MPManager : RealTimeMultiplayerListener {
 			}
 			break;
         case 82:
-            if (data.Length < 3) break;
-            string round2 = RoundsGenerator.DeSerializeString(data, 3);
+            if (data.Length < 4) break;
+            string round2 = RoundsGenerator.DeSerializeString(data, 4);
             RoundsReceived++;
-            GameSettings.instance.AddMPRound(data[2], round2);
+            GameSettings.instance.AddMPRound(BitConverter.ToInt16(data, 2), round2);
             break;
         default:
             break;
@@ -546,10 +547,10 @@ public class MPManager : RealTimeMultiplayerListener {
     {
         if(sInstance.MasterPlayer)
 			return;
-		byte[] packet = new byte[3];
+		byte[] packet = new byte[4];
 		packet[0] = dataVersion;
 		packet[1] = (byte)76;
-        packet[2] = (byte)RoundsReceived;
+        BitConverter.GetBytes((short)RoundsReceived).CopyTo(packet, 2);
 
         PlayGamesPlatform.Instance.RealTime.SendMessageToAll(true, packet);
     }
@@ -569,10 +570,10 @@ public class MPManager : RealTimeMultiplayerListener {
     {
         if (!sInstance.MasterPlayer)
             return;
-        byte[] packet = new byte[3];
+        byte[] packet = new byte[4];
         packet[0] = dataVersion;
         packet[1] = (byte)78;
-        packet[2] = (byte) RoundsSent;
+        BitConverter.GetBytes((short)RoundsSent).CopyTo(packet, 2);
 
         PlayGamesPlatform.Instance.RealTime.SendMessageToAll(true, packet);
     }
@@ -586,8 +587,8 @@ public class MPManager : RealTimeMultiplayerListener {
     }
 
     /// <summary>
-    /// Tops up rounds five at a time up to 600. The index is sent as a byte, so from round 256 on
-    /// the index the peers receive wraps.
+    /// Tops up rounds five at a time up to 600. The index is sent in two bytes, as the round counts
+    /// of messages 76 and 78 are, so it does not wrap past 255.
     /// </summary>
     public void BroadCastGamesRounds()
     {
@@ -599,11 +600,11 @@ public class MPManager : RealTimeMultiplayerListener {
         for (int i = 0; i < 5; i++)
         {
             byte[] bytes = RoundsGenerator.GenerateRound(GameSettings.instance.MultyPlayerDifficulty);
-            packet = new byte[bytes.Length + 3];
+            packet = new byte[bytes.Length + 4];
             packet[0] = dataVersion;
             packet[1] = (byte)82;
-            packet[2] = (byte)RoundsSent;
-            bytes.CopyTo(packet, 3);
+            BitConverter.GetBytes((short)RoundsSent).CopyTo(packet, 2);
+            bytes.CopyTo(packet, 4);
             PlayGamesPlatform.Instance.RealTime.SendMessageToAll(true, packet);
             GameSettings.instance.AddMPRound(RoundsSent, RoundsGenerator.DeSerializeString(bytes, 0));
             RoundsSent++;

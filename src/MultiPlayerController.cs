@@ -127,12 +127,17 @@ public class MultiPlayerController : MonoBehaviour
             }
             else
             {
-                // The mouse path does not check for the pause button and passes every hit to
-                // HandleTouch.
                 hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
                 if (hit)
                 {
-                    GameControls.HandleTouch(hit.transform);
+                    if (hit.transform.name == "Pause Button")
+                    {
+                        Pause.instance.TogglePause();
+                    }
+                    else
+                    {
+                        GameControls.HandleTouch(hit.transform);
+                    }
                 }
             }
         }

@@ -210,10 +210,12 @@ public class RoundsGenerator
                         maxIndexes.RemoveAt(randomRotation);
                     }
 
+                    // With no slot left the round becomes a pattern round, which needs no target.
                     if (targets.Count == 0)
                     {
                         UnityEngine.Debug.Log("Oh Snap!");
                         addType = -2;
+                        roundType = 2;
                     }
                 }
 
@@ -445,6 +447,7 @@ public class RoundsGenerator
                 {
                     UnityEngine.Debug.Log("Oh Snap!");
                     addType = -2;
+                    roundType = 2;
                 }
             }
 

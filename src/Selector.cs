@@ -376,9 +376,10 @@ public class Selector : MonoBehaviour
 
 		string selected = string.Empty;
 		if (!forceRound) {
-			// Picks random categories until one has at least min tiles. Each pick is removed, so
-			// the loop ends. If the list runs out, "purple" is used as the key while R still holds
-			// the last index.
+			// Picks random categories until one has at least min tiles; R then becomes the pick's
+			// type, its place in the full list. Each failed pick is removed, so the loop ends. If
+			// the list runs out, "purple" is used as the key while R still holds the last index.
+			ArrayList types = new ArrayList (r);
 			while (selected == string.Empty) {
 				R = UnityEngine.Random.Range (0, r.Count);
 				ArrayList pick = (ArrayList)r [R];
@@ -389,6 +390,8 @@ public class Selector : MonoBehaviour
 						max = (int)pick [1];
 					}
 					selected = (string)pick [0];
+					R = types.IndexOf (pick);
+					break;
 				}
 
 				r.RemoveAt (R);
@@ -597,10 +600,10 @@ public class Selector : MonoBehaviour
 			roundStandard (getHighestTiles ());
 			break;
 		case GameConsts.RoundSelectorAll:
-			roundSelectAll (getHighestTiles ());
+			roundSelectAll (getHighestTiles (), forceRound);
 			break;
 		case GameConsts.RoundSelectorPattern:
-			roundPattern ();
+			roundPattern (forceRound);
 			break;
 		case GameConsts.RoundSelectorSequence:
 			roundSequence (forceRound);
@@ -640,7 +643,7 @@ public class Selector : MonoBehaviour
 			    || (gridTile.Shape == shape 
 			        && gridTile.Color == color) 
 			    || (WhichRound == GameConsts.RoundSelectorPattern 
-			        && Pattern [gridTile.ID]))) {
+			        && gridTile.ID != -1 && Pattern [gridTile.ID]))) {
 				gridTile.IndicatorColor.color = UnityEngine.Color.green;
 			} else {
 				gridTile.IndicatorColor.color = UnityEngine.Color.red;

@@ -113,7 +113,10 @@ public class SurvivalController : MonoBehaviour {
 				hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 				
 				if(hit) {
-					GameControls.HandleTouch(hit.transform);
+					if(hit.transform.name.Equals("Pause Button"))
+						Pause.instance.TogglePause();
+					else
+						GameControls.HandleTouch(hit.transform);
 				}
 			}
 		}		

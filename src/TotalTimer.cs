@@ -53,9 +53,9 @@ public class TotalTimer : MonoBehaviour {
 		if (GameControls.PatternTesting) {
 			return;
 		}
-		// Only paused decides whether the clock runs. countingDown is rewritten from it every
-		// step, so Reset(true) alone does not start counting.
-		countingDown = !paused;
+		// paused and timeOver decide whether the clock runs: countingDown is rewritten from them
+		// every step, and a clock that has ended stays at zero.
+		countingDown = !paused && !timeOver;
 		if(countingDown)
 		{
 			// Inside FixedUpdate, Time.deltaTime returns the fixed step.
@@ -173,6 +173,7 @@ public class TotalTimer : MonoBehaviour {
 	public void Reset(bool autoStart){
 		Reset();
 		countingDown = autoStart;
+		paused = !autoStart;
 	}
 	
 	public void End(){

@@ -102,7 +102,7 @@ public class TutorialController : MonoBehaviour {
 				for(int i=0; i< Input.touchCount; i++) {
 					
 					// Unlike the board scenes, moved touches also count, so dragging across tiles
-					// sends a hit on every frame.
+					// sends a hit on every frame; the pause button takes only a new touch.
 					if (Input.GetTouch(i).phase.Equals(TouchPhase.Began) || Input.GetTouch(i).phase.Equals(TouchPhase.Moved)) {
 					
 						hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint((Vector3)Input.GetTouch(i).position), Vector2.zero);
@@ -110,7 +110,8 @@ public class TutorialController : MonoBehaviour {
 						if(hit) {					
 							if(hit.transform.name.Equals("Pause Button")) {
 								
-								Pause.instance.TogglePause();
+								if(Input.GetTouch(i).phase.Equals(TouchPhase.Began))
+									Pause.instance.TogglePause();
 								
 							}						
 							else {								
@@ -126,7 +127,10 @@ public class TutorialController : MonoBehaviour {
 				hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 				
 				if(hit) {
-					GameControls.HandleTouch(hit.transform);
+					if(hit.transform.name.Equals("Pause Button"))
+						Pause.instance.TogglePause();
+					else
+						GameControls.HandleTouch(hit.transform);
 				}
 			}
 		}		

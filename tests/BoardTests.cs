@@ -125,6 +125,9 @@ public class BoardTests : GameTest
 		Assert.False (Lives.instance.Hearts [3].gameObject.activeSelf);
 		Wait (SelectorTimer.instance.RemainingTime + 0.1f);
 		Assert.Equal (2, GameControls.SurvivalLives);
+		// No level has that name or grid.
+		Assert.Equal (0, DifficultySettings.GetLives ("hard"));
+		Assert.Equal (0, DifficultySettings.GetLives (7, true));
 	}
 
 	[Fact]
@@ -155,6 +158,9 @@ public class BoardTests : GameTest
 		RunOutTheGameTimer ();
 		Assert.True (TotalTimer.instance.IsTimeOver);
 		Assert.False (GameControls.GameOver);
+		float played = TotalTimer.instance.EffectiveTime;
+		Wait (0.5f);
+		Assert.Equal (played, TotalTimer.instance.EffectiveTime);
 
 		ClearRound ();
 		Engine.Frame ();

@@ -63,7 +63,11 @@ public class MainMenuTests : GameTest
 		Load ("Main Menu");
 		SceneMainMenu.instance.ColorsSets ();
 		Engine.Frame ();
+		SceneMainMenu.instance.ColorsSets ();
+		Engine.Frame ();
 		Assert.Equal (14, SceneMainMenu.instance.ColorSetsContainer.transform.Find ("buttonsContainer").childCount);
+		for (int i = 0; i < 20; i++)
+			Assert.Contains (ColorSets.CurrentSet.RandomColor, ColorSets.CurrentSet.Colors.Take (4));
 		Click ("Set_1");
 		Assert.Contains ("Not Enough coins.", Texts ());
 		Click ("Set_12");
@@ -92,6 +96,8 @@ public class MainMenuTests : GameTest
 		Assert.NotNull (Find ("Achievement ac21"));
 		Assert.True (TileSets.GetSet ("Spooky").IsUnlocked);
 
+		SceneMainMenu.instance.AchievementsMenu ();
+		Engine.Frame ();
 		SceneMainMenu.instance.AchievementsMenu ();
 		Engine.Frame ();
 		Assert.Equal (34, SceneMainMenu.instance.AchievementsContainer.transform.Find ("buttonsContainer").childCount);

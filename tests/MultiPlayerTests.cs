@@ -87,6 +87,12 @@ public class MultiPlayerTests : GameTest
 		Assert.Same (GameSettings.instance.MultyPlayerRounds [1], GameSettings.instance.CurrentMPround);
 		Wait (4);
 		Assert.True (Sent (82).Count >= 5);
+		Deliver ("z1", 1, 66);
+		MPManager.Instance.RoundsSent = 300;
+		Wait (4);
+		byte[] last = Sent (82).Last ();
+		Assert.Equal (304, BitConverter.ToInt16 (last, 2));
+		Assert.Equal (GameSettings.instance.MultyPlayerRounds [304].rawRound, RoundsGenerator.DeSerializeString (last, 4));
 	}
 
 	[Fact]
@@ -105,6 +111,8 @@ public class MultiPlayerTests : GameTest
 			Deliver ("a1", new byte[] { 1, 72, i }.Concat (round).ToArray ());
 		}
 		Assert.Single (Sent (80));
+		Deliver ("a1", new byte[] { 1, 82, 44, 1 }.Concat (RoundsGenerator.GenerateRound (1)).ToArray ());
+		Assert.NotNull (GameSettings.instance.MultyPlayerRounds [300]);
 		Deliver ("a1", 1, 71);
 		Wait (3.5f);
 		Assert.True (Grid.instance.IsReady);
